@@ -179,22 +179,19 @@ public class BoardCtrl : MonoBehaviour
                 {
                     continue;
                 }
-                else
+            }
+            bool flag = false;
+            for (int i = 0; i < gameWords.Count; i++)
+            {
+                // Rejects a word that contains, or is contained in, a placed word, so no
+                // listed word appears inside another.
+                if (((string)gameWords[i]).IndexOf(palabra.word) > -1 || palabra.word.IndexOf((string)gameWords[i]) > -1)
                 {
-                    bool flag = false;
-                    for (int i = 0; i < gameWords.Count; i++)
-                    {
-                        // Rejects a word that contains, or is contained in, a placed word, so no
-                        // listed word appears inside another.
-                        if (((string)gameWords[i]).IndexOf(palabra.word) > -1 || palabra.word.IndexOf((string)gameWords[i]) > -1)
-                        {
-                            flag = true;
-                            break;
-                        }
-                    }
-                    if (flag) continue;
+                    flag = true;
+                    break;
                 }
             }
+            if (flag) continue;
             // Cells that already hold a letter get the same one, since the match required it.
             textHandle("set", palabra);
             gameWords.Add(palabra.word);
