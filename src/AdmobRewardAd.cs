@@ -29,6 +29,20 @@ public class AdmobRewardAd : MonoBehaviour
         // GameCtrl must sit on the same GameObject, because the fail and reward handlers call it.
         gameCtrl = GetComponent<GameCtrl>();
     }
+    /// <summary>
+    /// The ad is one for the whole app, so a destroyed scene lets go of its handlers; else a later
+    /// reward would reach this object too.
+    /// </summary>
+    private void OnDestroy()
+    {
+        ad.OnAdLoaded -= OnAdLoaded;
+        ad.OnAdFailedToLoad -= OnAdFailedToLoad;
+        ad.OnAdOpening -= OnAdOpening;
+        ad.OnAdStarted -= OnAdStarted;
+        ad.OnAdRewarded -= OnAdRewarded;
+        ad.OnAdClosed -= OnAdClosed;
+        ad.OnAdLeavingApplication -= OnAdLeavingApplication;
+    }
     private void LoadAd()
     {
         AdRequest request = new AdRequest.Builder().Build();

@@ -121,7 +121,8 @@ namespace UnityEngine
         public const float FrameTime = 0.1f;
         /// <summary>Builds the named scene's objects; the host sets it.</summary>
         public static Action<string> BuildScene;
-        internal static readonly List<GameObject> objects = new List<GameObject>();
+        /// <summary>The objects of the scene.</summary>
+        public static readonly List<GameObject> objects = new List<GameObject>();
         internal static string sceneToLoad;
         private static readonly List<Coroutine> coroutines = new List<Coroutine>();
         private static long frames;
