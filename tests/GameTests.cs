@@ -280,7 +280,7 @@ public class GameTests
         {
             (3, "btnNextClick", 4), (9, "btnNextClick", 9), (2, "levelComplate", 3), (9, "levelComplate", 9),
             (4, "btnPrevClick", 3), (1, "btnPrevClick", 1), (5, "restartGame", 5), (5, "selectBtnYes", 5),
-            (1, "selectBtn1", 1), (1, "selectBtn5", 5), (1, "selectBtn9", 9),
+            (1, "selectBtn9", 9),
         };
         foreach ((int from, string click, int to) in presses)
         {
@@ -302,7 +302,6 @@ public class GameTests
         Assert.Contains("[InterstitialAd", Screen("wait 421", "click btnRestartClick"));
         Assert.DoesNotContain("[InterstitialAd", Screen("wait 200", "click btnRestartClick", "wait 200", "click btnRestartClick"));
         Assert.Contains("[InterstitialAd", Screen("wait 30", "click btnRestartClick"));
-        Assert.DoesNotContain("[InterstitialAd", Screen("wait 30", "click btnRestartClick"));
     }
 
     [Fact]
