@@ -190,6 +190,7 @@ public class GameCtrl : MonoBehaviour
 					{
 						dragging = true;
 						hit.collider.GetComponent<LetterCtrl>().selected = true;
+						selectedObject.Add( hit.collider.gameObject );
 						startPoint = theTouch.position;
 						startPos = hit.collider.GetComponent<LetterCtrl>().pos;
 						line = Instantiate(lineRenderer) as LineRenderer;
