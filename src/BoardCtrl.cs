@@ -69,12 +69,12 @@ public class BoardCtrl : MonoBehaviour
                 // This is the distance between the first and last cell centres. Side 5: 5 - 0.3 =
                 // 4.7, spacing 4.7 / 4 = 1.175. Side 13: 5 - 0.12 + 0.32 = 5.2, spacing about
                 // 0.43.
-                float boardWidth2 = ((float)5 - LETTER_SIZE[boardWidth] / 2) + (boardWidth - 5) * 0.04f;
-                float boardHeight2 = ((float)5 - LETTER_SIZE[boardHeight] / 2) + (boardHeight - 5) * 0.04f;
+                float spanWidth = (5 - LETTER_SIZE[boardWidth] / 2) + (boardWidth - 5) * 0.04f;
+                float spanHeight = (5 - LETTER_SIZE[boardHeight] / 2) + (boardHeight - 5) * 0.04f;
 
-                float betweenX = boardWidth2 / (boardWidth - 1);
-                float betweenY = boardHeight2 / (boardHeight - 1);
-                boardSprite.transform.position = new Vector2(boardWidth2 / 2 * -1 + betweenX * j, boardHeight2 / 2 * -1 + betweenY * i);
+                float betweenX = spanWidth / (boardWidth - 1);
+                float betweenY = spanHeight / (boardHeight - 1);
+                boardSprite.transform.position = new Vector2(spanWidth / 2 * -1 + betweenX * j, spanHeight / 2 * -1 + betweenY * i);
                 boardSprite.transform.localScale = new Vector2(LETTER_SIZE[boardWidth], LETTER_SIZE[boardHeight]);
 
                 // The first index is the row, which textHandle and WordInfo call x.
@@ -158,21 +158,21 @@ public class BoardCtrl : MonoBehaviour
             }
 
             int random = UnityEngine.Random.Range(0, cutWords_Sum.Count);
-            string word2 = (string)cutWords_Sum[random];
+            string pickedWord = (string)cutWords_Sum[random];
 
             //중복단어 skip
-            if (gameWords.Contains(word2)) continue;
+            if (gameWords.Contains(pickedWord)) continue;
 
-            WordInfo palabra = new WordInfo(word2);
+            WordInfo palabra = new WordInfo(pickedWord);
             // This reads what lies on the path, with a space for each empty cell. An all-blank
             // path takes the word as drawn.
-            string temp = textHandle("get", palabra);
+            string pathLetters = textHandle("get", palabra);
 
-            if (temp.Trim() != "")
+            if (pathLetters.Trim() != "")
             {
                 // Otherwise the word is replaced by one of the same length that agrees with every
                 // letter already on the path. The start and direction are kept, so it still fits.
-                palabra.word = findWord(cutWords_Sum, temp);
+                palabra.word = findWord(cutWords_Sum, pathLetters);
                 cnt++;
 
                 if (palabra.word == "" || gameWords.Contains(palabra.word))
@@ -281,10 +281,10 @@ public class BoardCtrl : MonoBehaviour
         // they are not read again.
         int direction = wordInfo.direction; int x = wordInfo.x; int y = wordInfo.y; string word = wordInfo.word;
 
-        string garbage = "";
+        string pathLetters = "";
         for (int i = 0; i < word.Length; i++)
         {
-            garbage += (board[x, y].GetComponent<LetterCtrl>().letter == "" ? " " : board[x, y].GetComponent<LetterCtrl>().letter);
+            pathLetters += (board[x, y].GetComponent<LetterCtrl>().letter == "" ? " " : board[x, y].GetComponent<LetterCtrl>().letter);
             //Board에 적용
             if (type == "set")
             {
@@ -304,7 +304,7 @@ public class BoardCtrl : MonoBehaviour
             else if (direction == 7) y++;
             else if (direction == 8) { x--; y++; }
         }
-        return garbage;
+        return pathLetters;
     }
 
     //소문자,대문자 변경
