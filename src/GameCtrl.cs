@@ -193,7 +193,7 @@ public class GameCtrl : MonoBehaviour
 						selectedObject.Add( hit.collider.gameObject );
 						startPoint = theTouch.position;
 						startPos = hit.collider.GetComponent<LetterCtrl>().pos;
-						line = Instantiate(lineRenderer) as LineRenderer;
+						line = Instantiate(lineRenderer);
 
 						AnimationCurve curve = new AnimationCurve();
 						curve.AddKey(0,lineWidth);
@@ -241,8 +241,8 @@ public class GameCtrl : MonoBehaviour
 							{
 								dragAngle += 360;
 							}
-							int currCol = (int)startPos.x;
-							int currRow = (int)startPos.y;
+							int currRow = (int)startPos.x;
+							int currCol = (int)startPos.y;
 							GameObject foundGO = null;
 							ArrayList wordObject = new ArrayList();
 							// Walks from the start cell one step at a time in the drag direction,
@@ -251,7 +251,7 @@ public class GameCtrl : MonoBehaviour
 							// again selects a single letter.
 							do
 							{
-								wordObject.Add( BoardCtrl.board[currCol, currRow].gameObject );
+								wordObject.Add( BoardCtrl.board[currRow, currCol].gameObject );
 								// Eight 45-degree sectors centred on 0, 45, ... 315 degrees. A
 								// drag to the right (about 0 degrees) advances the second index,
 								// and a drag upward (about 90 degrees) advances the first.
@@ -260,45 +260,45 @@ public class GameCtrl : MonoBehaviour
 									// The post-increment compares the current cell before
 									// stepping, so the touched cell is added to wordObject before
 									// it is matched.
-									if( BoardCtrl.board[currCol, currRow++].gameObject == hit.collider.gameObject)
+									if( BoardCtrl.board[currRow, currCol++].gameObject == hit.collider.gameObject)
 										foundGO = hit.collider.gameObject ;
 								}
 								else if (dragAngle > 22.5 && dragAngle <= 67.5)
 								{
-									if( BoardCtrl.board[currCol++, currRow++].gameObject == hit.collider.gameObject)
+									if( BoardCtrl.board[currRow++, currCol++].gameObject == hit.collider.gameObject)
 										foundGO = hit.collider.gameObject ;
 								}
 								else if (dragAngle > 67.5 && dragAngle <= 112.5)
 								{
-									if( BoardCtrl.board[currCol++, currRow].gameObject == hit.collider.gameObject)
+									if( BoardCtrl.board[currRow++, currCol].gameObject == hit.collider.gameObject)
 										foundGO = hit.collider.gameObject ;
 								}
 								else if (dragAngle > 112.5 && dragAngle <= 157.5)
 								{
-									if( BoardCtrl.board[currCol++, currRow--].gameObject == hit.collider.gameObject)
+									if( BoardCtrl.board[currRow++, currCol--].gameObject == hit.collider.gameObject)
 										foundGO = hit.collider.gameObject ;
 								}
 								else if (dragAngle > 157.5 && dragAngle <= 202.5)
 								{
-									if( BoardCtrl.board[currCol, currRow--].gameObject == hit.collider.gameObject)
+									if( BoardCtrl.board[currRow, currCol--].gameObject == hit.collider.gameObject)
 										foundGO = hit.collider.gameObject ;
 								}
 								else if (dragAngle > 202.5 && dragAngle <= 247.5)
 								{
-									if( BoardCtrl.board[currCol--, currRow--].gameObject == hit.collider.gameObject)
+									if( BoardCtrl.board[currRow--, currCol--].gameObject == hit.collider.gameObject)
 										foundGO = hit.collider.gameObject ;
 								}
 								else if (dragAngle > 247.5 && dragAngle <= 292.5)
 								{
-									if( BoardCtrl.board[currCol--, currRow].gameObject == hit.collider.gameObject)
+									if( BoardCtrl.board[currRow--, currCol].gameObject == hit.collider.gameObject)
 										foundGO = hit.collider.gameObject ;
 								}
 								else if (dragAngle > 292.5 && dragAngle <= 337.5)
 								{
-									if( BoardCtrl.board[currCol--, currRow++].gameObject == hit.collider.gameObject)
+									if( BoardCtrl.board[currRow--, currCol++].gameObject == hit.collider.gameObject)
 										foundGO = hit.collider.gameObject ;
 								}
-							} while (currCol >=0 && currRow >=0 && currCol < gameLevel+4 && currRow < gameLevel+4 && foundGO == null) ;
+							} while (currRow >=0 && currCol >=0 && currRow < gameLevel+4 && currCol < gameLevel+4 && foundGO == null) ;
 
 
 
