@@ -39,7 +39,7 @@ public class AdmobEntireAd : MonoBehaviour
             }
         }
         ad = new InterstitialAd(unitId);
-        ad.OnAdClosed += new System.EventHandler<System.EventArgs>(OnAdClosed);
+        ad.OnAdClosed += OnAdClosed;
         ad.LoadAd(request);
     }
     public void OnBtnViewAdClicked()

@@ -18,13 +18,13 @@ public class AdmobRewardAd : MonoBehaviour
     {
         MobileAds.Initialize(appId);
         ad = RewardBasedVideoAd.Instance;
-        ad.OnAdLoaded += new System.EventHandler<System.EventArgs>(OnAdLoaded);
-        ad.OnAdFailedToLoad += new System.EventHandler<AdFailedToLoadEventArgs>(OnAdFailedToLoad);
-        ad.OnAdOpening += new System.EventHandler<System.EventArgs>(OnAdOpening);
-        ad.OnAdStarted += new System.EventHandler<System.EventArgs>(OnAdStarted);
-        ad.OnAdRewarded += new System.EventHandler<Reward>(OnAdRewarded);
-        ad.OnAdClosed += new System.EventHandler<System.EventArgs>(OnAdClosed);
-        ad.OnAdLeavingApplication += new System.EventHandler<System.EventArgs>(OnAdLeavingApplication);
+        ad.OnAdLoaded += OnAdLoaded;
+        ad.OnAdFailedToLoad += OnAdFailedToLoad;
+        ad.OnAdOpening += OnAdOpening;
+        ad.OnAdStarted += OnAdStarted;
+        ad.OnAdRewarded += OnAdRewarded;
+        ad.OnAdClosed += OnAdClosed;
+        ad.OnAdLeavingApplication += OnAdLeavingApplication;
         LoadAd();
         // GameCtrl must sit on the same GameObject, because the fail and reward handlers call it.
         gameCtrl = GetComponent<GameCtrl>();
